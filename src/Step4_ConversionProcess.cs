@@ -1979,7 +1979,7 @@ namespace BradeLix
                     string v6 = c.ProfessionalInfo.Title;
                     if (!string.IsNullOrEmpty(v6))
                     {
-                        contact.Surname = v6;
+                        contact.JobTitle = v6;
                     }
                     string v7 = c.ProfessionalInfo.Assistant;
                     if (!string.IsNullOrEmpty(v7))

@@ -82,14 +82,10 @@ namespace Aspose.Email.Mapi
         {
             using (Appointment msg = new Appointment(new Sender("", ""), Subject ?? ""))
             {
-                if (StartDate != DateTime.MinValue)
-                {
-                    msg.MeetingStart = StartDate;
-                }
-                if (EndDate != DateTime.MinValue)
-                {
-                    msg.MeetingEnd = EndDate;
-                }
+                // A .msg appointment always holds both dates, so an unset one is written as the
+                // earliest date the format has.
+                msg.MeetingStart = StartDate == DateTime.MinValue ? DateTime.FromFileTimeUtc(0) : StartDate;
+                msg.MeetingEnd = EndDate == DateTime.MinValue ? DateTime.FromFileTimeUtc(0) : EndDate;
                 msg.Location = Location;
                 msg.BodyText = Body;
                 msg.AddProperty(NamedPropertyTags.PidLidBusyStatus, (int)BusyStatus);

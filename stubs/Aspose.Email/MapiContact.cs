@@ -288,7 +288,7 @@ namespace Aspose.Email.Mapi
                 msg.BirthDay = Events.Birthday == DateTime.MinValue ? (DateTime?)null : Events.Birthday;
                 msg.WeddingAnniversary = Events.WeddingAnniversary == DateTime.MinValue ? (DateTime?)null : Events.WeddingAnniversary;
                 msg.BodyText = Body;
-                AddProperty(msg, NamedPropertyTags.PidNameKeywords, Categories);
+                AddProperty(msg, NamedPropertyTags.PidLidCategories, Categories);
                 AddProperty(msg, NamedPropertyTags.PidLidFreeBusyLocation, PersonalInfo.FreeBusyLocation);
                 AddProperty(msg, NamedPropertyTags.PidLidMileage, Mileage);
                 AddProperty(msg, Tag(0x3001, PropertyType.PT_UNICODE), name.DisplayName);

@@ -173,7 +173,6 @@ namespace Aspose.Email.Mapi
             AddJoined(card, "N", ";", true, name.Surname, name.GivenName, name.MiddleName, name.DisplayNamePrefix, "");
             AddJoined(card, "FN", ";", true, name.DisplayName);
             Add(card, "NICKNAME", name.Nickname);
-            Add(card, "X-INITIALS", name.Initials);
             Add(card, "ORG", ProfessionalInfo.CompanyName, ProfessionalInfo.DepartmentName);
             Add(card, "TITLE", ProfessionalInfo.Title);
             Add(card, "ROLE", ProfessionalInfo.Profession);
@@ -252,7 +251,6 @@ namespace Aspose.Email.Mapi
                 msg.MiddleName = name.MiddleName;
                 msg.SurName = name.Surname;
                 msg.NickName = name.Nickname;
-                msg.Initials = name.Initials;
                 msg.Title = ProfessionalInfo.Title;
                 msg.DepartmentName = ProfessionalInfo.DepartmentName;
                 msg.Profession = ProfessionalInfo.Profession;

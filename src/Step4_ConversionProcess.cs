@@ -131,11 +131,10 @@ namespace BradeLix
                     ContactFolderInfo = pst.GetPredefinedFolder(StandardIpmFolder.Contacts);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // Errors are only shown. The import goes on afterwards with whatever folder state
-                // is left.
-                MessageBox.Show(ex.Message);
+                // Errors are passed on to the import, which shows them and stops before the rows.
+                throw;
             }
         }
         /// <summary>
@@ -156,7 +155,7 @@ namespace BradeLix
         /// Resolves the target Exchange folder. A folderPath containing "contact", "calendar" or
         /// "task" (any case) returns that well-known folder of the mailbox. Any other path is
         /// walked part by part under the root, and each missing part is created. An exception
-        /// returns null.
+        /// is shown and returns null.
         /// </summary>
         private Folder CreateFolder(string folderPath, string FolderType)
         {
@@ -219,18 +218,26 @@ namespace BradeLix
                     id = folder.Id;
                 }
                 // The well-known Contacts, Calendar and Tasks folders are bound before any path
-                // check. Each Bind is a server call, and one that fails ends the method with null.
-                if (!string.IsNullOrEmpty(usermailbox))
+                // check. Each Bind is a server call. One that fails is skipped here, as the folder
+                // this call returns is bound or made below.
+                try
                 {
-                    ContactCurrentFolder = Folder.Bind(exservices, new FolderId(WellKnownFolderName.Contacts, usermailbox));
-                    CalendarCurrentFolder = Folder.Bind(exservices, new FolderId(WellKnownFolderName.Calendar, usermailbox));
-                    TaskCurrentFolder = Folder.Bind(exservices, new FolderId(WellKnownFolderName.Tasks, usermailbox));
+                    if (!string.IsNullOrEmpty(usermailbox))
+                    {
+                        ContactCurrentFolder = Folder.Bind(exservices, new FolderId(WellKnownFolderName.Contacts, usermailbox));
+                        CalendarCurrentFolder = Folder.Bind(exservices, new FolderId(WellKnownFolderName.Calendar, usermailbox));
+                        TaskCurrentFolder = Folder.Bind(exservices, new FolderId(WellKnownFolderName.Tasks, usermailbox));
+                    }
+                    else
+                    {
+                        ContactCurrentFolder = Folder.Bind(exservices, WellKnownFolderName.Contacts);
+                        CalendarCurrentFolder = Folder.Bind(exservices, WellKnownFolderName.Calendar);
+                        TaskCurrentFolder = Folder.Bind(exservices, WellKnownFolderName.Tasks);
+                    }
                 }
-                else
+                catch
                 {
-                    ContactCurrentFolder = Folder.Bind(exservices, WellKnownFolderName.Contacts);
-                    CalendarCurrentFolder = Folder.Bind(exservices, WellKnownFolderName.Calendar);
-                    TaskCurrentFolder = Folder.Bind(exservices, WellKnownFolderName.Tasks);
+
                 }
                 // The same case-insensitive test as above. A matching path returns the well-known
                 // folder, and the part-by-part walk never runs.
@@ -381,7 +388,7 @@ namespace BradeLix
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
+                MessageBox.Show(ex.Message);
                 return null;
             }
         }
@@ -465,8 +472,13 @@ namespace BradeLix
                        if (export_mode == "LIVEEXCHANGE" || export_mode == "OFFICE365")
                         {
                             // Calendar items are always placed in the mailbox's well-known
-                            // Calendar folder, because the path contains "calendar".
+                            // Calendar folder, because the path contains "calendar". When it
+                            // can't be bound, the error was shown and no row is sent.
                             CurrentFolder = InitFolderPathID("Calendar", "calendar");
+                            if (CurrentFolder == null)
+                            {
+                                return;
+                            }
                         }
                     }
                     catch (Exception ex)
@@ -677,8 +689,7 @@ namespace BradeLix
                             else
                             if (export_mode == "LIVEEXCHANGE" || export_mode == "OFFICE365")
                             {
-                                // If no folder was resolved, calendar items are built but silently
-                                // not sent. counter still rises, so they are reported as saved.
+                                // The rows are only reached with a resolved folder.
                                 if (CurrentFolder != null)
                                 {
                                     ImportAppointmentItems(CurrentFolder.Id, appointment);
@@ -741,8 +752,8 @@ namespace BradeLix
                 }
                 if (mergeItems)
                 {
-                    // The combined file is opened with AppendText. Running twice to the same
-                    // destination therefore adds a second copy after the first.
+                    // The combined file is written anew, so running twice to the same
+                    // destination leaves one copy of each item.
                     CombineMultipleFilesIntoSingleFile(absoluteContactPath, "*.ics", destinationPath + "\\combined-all-calendar.ics");
                 }
                 // The store is released before Explorer opens the folder, so the PST file is no
@@ -824,8 +835,13 @@ namespace BradeLix
                    if (export_mode == "LIVEEXCHANGE" || export_mode == "OFFICE365")
                     {
                         // Contacts always go to the well-known Contacts folder, because the path
-                        // contains "contact".
+                        // contains "contact". When it can't be bound, the error was shown and no
+                        // row is sent.
                         CurrentFolder = InitFolderPathID("Contacts", "contact");
+                        if (CurrentFolder == null)
+                        {
+                            return;
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -1569,7 +1585,7 @@ namespace BradeLix
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
                                     {
-                                        contact.ElectronicAddresses.BusinessFax = yyy;
+                                        contact.ElectronicAddresses.PrimaryFax = yyy;
                                     }
                                 }
                                 else
@@ -1578,7 +1594,7 @@ namespace BradeLix
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
                                     {
-                                        contact.Telephones.Business2TelephoneNumber = yyy;
+                                        contact.Telephones.OtherTelephoneNumber = yyy;
                                     }
                                 }
                                 else
@@ -1623,7 +1639,7 @@ namespace BradeLix
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
                                     {
-                                        contact.NameInfo.DisplayNamePrefix = yyy;
+                                        contact.NameInfo.Generation = yyy;
                                     }
                                 }
                                 else
@@ -1762,11 +1778,13 @@ namespace BradeLix
                                     }
                                 }
                             }
-                            // The display name is always rebuilt from Title, FirstName, MiddleName
-                            // and LastName, separated by single spaces, whatever FullName held.
-                            // With only a first name "Ann", the result is " Ann  " with its
-                            // surrounding spaces.
-                            contact.NameInfo.DisplayName = (wcondition + " " + wname + " " + wfilestatus + " " + wsubject);
+                            // Without a mapped FullName the display name is built from Title,
+                            // FirstName, MiddleName and LastName, the filled ones separated by
+                            // single spaces.
+                            if (string.IsNullOrEmpty(contact.NameInfo.DisplayName))
+                            {
+                                contact.NameInfo.DisplayName = string.Join(" ", new[] { wcondition, wname, wfilestatus, wsubject }.Where(w => w != ""));
+                            }
                             
                             // A row whose mapped cells are all empty is skipped. counter and
                             // scount stay unchanged, so the file numbering has no gaps.
@@ -1781,8 +1799,7 @@ namespace BradeLix
                                 else
                                 if (export_mode == "LIVEEXCHANGE" || export_mode == "OFFICE365")
                                 {
-                                    // If the folder could not be resolved, the contact is not sent
-                                    // but is still counted as saved below.
+                                    // The rows are only reached with a resolved folder.
                                     if (CurrentFolder != null)
                                     {
                                         // The contact's message class decides whether it is sent.
@@ -1914,7 +1931,7 @@ namespace BradeLix
         {
             // Copies a MAPI contact onto a new EWS contact and saves it in the given folder. Each
             // group of fields has its own catch, so one failing group does not stop the others. A
-            // failed save is swallowed without any message.
+            // failed save is passed on to the row, which shows it and does not count the contact.
             try
             {
                 Contact contact = new Contact(exservices);
@@ -2283,17 +2300,16 @@ namespace BradeLix
                 }
                 try
                 {
-                    // A rejected save is swallowed. The caller still counts the item as saved.
                     contact.Save(folder);
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
             }
-            catch (Exception er)
+            catch (Exception)
             {
-                MessageBox.Show(er.Message);
+                throw;
             }
         }
 
@@ -2301,8 +2317,8 @@ namespace BradeLix
         private void ImportAppointmentItems(Microsoft.Exchange.WebServices.Data.FolderId folder, Aspose.Email.Mapi.MapiCalendar mAppointment)
         {
             // Copies body, attachments, start, end, subject and location onto a new EWS
-            // appointment and saves it to the folder. Every failure, including one during the
-            // save, is swallowed without notice.
+            // appointment and saves it to the folder. A failed field copy is swallowed, and a
+            // failed save is passed on to the row, which shows it and does not count the item.
             try
             {
                 // Create an Microsoft.Exchange.WebServices.Data.Appointment object 
@@ -2344,11 +2360,12 @@ namespace BradeLix
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -2370,13 +2387,13 @@ namespace BradeLix
                         }
                         catch (Exception)
                         {
-                           
+                            throw;
                         }                   
                 }
             }
             catch
             {
-
+                throw;
             }
         }
         // Function to Append all the Saved Item Files into a Single File
@@ -2385,9 +2402,8 @@ namespace BradeLix
             // Files come back in the order Directory.GetFiles returns them, which is not
             // guaranteed to be numeric. ICSItems-10 can come before ICSItems-2.
             string[] inputFilePaths = Directory.GetFiles(inputDirectoryPath, inputFileNamePattern);
-            // AppendText creates the file if it is missing and otherwise writes after the existing
-            // content.
-            using (StreamWriter outputFile = File.AppendText(outputFilePath))
+            // CreateText replaces a combined file left by an earlier run.
+            using (StreamWriter outputFile = File.CreateText(outputFilePath))
             {
                 foreach (string inputFilePath in inputFilePaths)
                 {
@@ -2419,20 +2435,20 @@ namespace BradeLix
         {
             // savingstatus becomes true only after an import method returns. Until then
             // OkToMoveNext and OkToMovePrevious refuse to leave the step. The wizard then advances
-            // on its own.
+            // on its own, on the UI thread.
             if (table != null)
             {
                 if (szItemtype.Text == "CONTACT")
                 {
                     ImportExceltoOutlook(szExportMode.Text);
                     savingstatus = true;
-                    base.ParentWizard.MoveNext();
+                    Invoke((MethodInvoker)(() => base.ParentWizard.MoveNext()));
                 }
                 else
                 {
                     ImportExceltoOutlookCalendarItems(szExportMode.Text);
                     savingstatus = true;
-                    base.ParentWizard.MoveNext();
+                    Invoke((MethodInvoker)(() => base.ParentWizard.MoveNext()));
                 }
             }
         }

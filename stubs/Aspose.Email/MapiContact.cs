@@ -36,6 +36,7 @@ namespace Aspose.Email.Mapi
     {
         public string DisplayName { get; set; }
         public string DisplayNamePrefix { get; set; }
+        public string Generation { get; set; }
         public string GivenName { get; set; }
         public string MiddleName { get; set; }
         public string Surname { get; set; }
@@ -170,7 +171,7 @@ namespace Aspose.Email.Mapi
             StringBuilder card = new StringBuilder("BEGIN:VCARD\r\nVERSION:3.0\r\n");
             ContactNameInfo name = NameInfo;
             // N and FN are required, so both are written even when empty.
-            AddJoined(card, "N", ";", true, name.Surname, name.GivenName, name.MiddleName, name.DisplayNamePrefix, "");
+            AddJoined(card, "N", ";", true, name.Surname, name.GivenName, name.MiddleName, name.DisplayNamePrefix, name.Generation);
             AddJoined(card, "FN", ";", true, name.DisplayName);
             Add(card, "NICKNAME", name.Nickname);
             Add(card, "ORG", ProfessionalInfo.CompanyName, ProfessionalInfo.DepartmentName);
@@ -291,6 +292,7 @@ namespace Aspose.Email.Mapi
                 AddProperty(msg, NamedPropertyTags.PidLidMileage, Mileage);
                 AddProperty(msg, Tag(0x3001, PropertyType.PT_UNICODE), name.DisplayName);
                 AddProperty(msg, Tag(0x3A45, PropertyType.PT_UNICODE), name.DisplayNamePrefix);
+                AddProperty(msg, Tag(0x3A05, PropertyType.PT_UNICODE), name.Generation);
                 AddProperty(msg, Tag(0x3A16, PropertyType.PT_UNICODE), ProfessionalInfo.CompanyName);
                 AddProperty(msg, Tag(0x3A4D, PropertyType.PT_SHORT), PersonalInfo.Gender == null ? null : (object)(short)PersonalInfo.Gender);
                 AddProperty(msg, Tag(0x3A43, PropertyType.PT_UNICODE), PersonalInfo.Hobbies);

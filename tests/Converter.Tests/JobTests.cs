@@ -82,6 +82,11 @@ namespace Converter.Tests
             {
                 Assert.Equal("Jones", msg.Contact.SurName);
             }
+
+            // A store that can't be made is one error, and no row is tried.
+            StepRun failed = Contacts("PST", Path.Combine(dest, "missing"));
+            Assert.Single(failed.Errors);
+            Assert.Null(failed.Values["SavedItems"]);
         }
 
         [Fact]
@@ -148,6 +153,25 @@ namespace Converter.Tests
 
             Contacts("OFFICE365", server, "boss@example.com");
             Assert.Equal(2, Directory.GetFiles(Path.Combine(server, "boss@example.com", "Contacts"), "Contact-*.txt").Length);
+
+            // A Tasks folder that can't be had doesn't stop the contacts.
+            Directory.CreateDirectory(Path.Combine(server, "notasks"));
+            File.WriteAllText(Path.Combine(server, "notasks", "Tasks"), "");
+            Assert.Equal(2, Contacts("OFFICE365", server, "notasks").Values["SavedItems"]);
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(server, "notasks", "Contacts"), "Contact-*.txt").Length);
+
+            // A Contacts folder that can't be had is one error, and nothing is counted.
+            Directory.CreateDirectory(Path.Combine(server, "nocontacts"));
+            File.WriteAllText(Path.Combine(server, "nocontacts", "Contacts"), "");
+            StepRun failed = Contacts("OFFICE365", server, "nocontacts");
+            Assert.Single(failed.Errors);
+            Assert.Null(failed.Values["SavedItems"]);
+
+            // A contact the server refuses to store is shown and not counted.
+            Directory.CreateDirectory(Path.Combine(server, "full", "Contacts", "Contact-1.txt"));
+            failed = Contacts("OFFICE365", server, "full");
+            Assert.Equal(2, failed.Errors.Count);
+            Assert.Equal(0, failed.Values["SavedItems"]);
         }
 
         [Fact]
@@ -161,6 +185,12 @@ namespace Converter.Tests
             Assert.Contains("Start: 2026-12-25 09:00:00", appointment);
             Assert.Contains("End: 2026-12-25 09:30:00", appointment);
             Assert.Contains("Body: Short", appointment);
+
+            // An appointment the server refuses to store is shown and not counted.
+            Directory.CreateDirectory(Path.Combine(server, "full", "Calendar", "Appointment-1.txt"));
+            StepRun failed = Calendar("OFFICE365", server, "full");
+            Assert.Equal(2, failed.Errors.Count);
+            Assert.Equal(0, failed.Values["SavedItems"]);
         }
 
         [Fact]

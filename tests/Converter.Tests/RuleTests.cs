@@ -76,11 +76,21 @@ namespace Converter.Tests
         }
 
         [Fact]
-        public void TheDisplayNameIsRebuiltFromTitleAndNames()
+        public void TheDisplayNameIsTheFullNameOrBuiltFromTitleAndNames()
         {
-            string[] cards = Cards("Full|Title|First|Middle|Last", new[] { "Full=FullName", "Title=Title", "First=FirstName", "Middle=MiddleName", "Last=LastName" }, "Someone Else|Dr|Ann|Q|Smith", "|||Cy|");
-            Assert.Contains("FN:Dr Ann Q Smith\r\n", cards[0]);
-            Assert.Contains("FN:  Cy \r\n", cards[1]);
+            string[] cards = Cards("Full|Title|First|Middle|Last", new[] { "Full=FullName", "Title=Title", "First=FirstName", "Middle=MiddleName", "Last=LastName" }, "Someone Else|Dr|Ann|Q|Smith", "|Dr|Ann||Smith");
+            Assert.Contains("FN:Someone Else\r\n", cards[0]);
+            Assert.Contains("FN:Dr Ann Smith\r\n", cards[1]);
+        }
+
+        [Fact]
+        public void OtherPhoneAndOtherFaxKeepTheirOwnFields()
+        {
+            string[] cards = Cards("First|B2|Other|BFax|OFax", new[] { "First=FirstName", "B2=BusinessPhone2", "Other=OtherPhone", "BFax=BusinessFax", "OFax=OtherFax" }, "Ann|1|2|3|4");
+            Assert.Contains("TEL;TYPE=WORK,VOICE:1\r\n", cards[0]);
+            Assert.Contains("TEL;TYPE=VOICE:2\r\n", cards[0]);
+            Assert.Contains("TEL;TYPE=WORK,FAX:3\r\n", cards[0]);
+            Assert.Contains("TEL;TYPE=FAX:4\r\n", cards[0]);
         }
     }
 }

@@ -28,6 +28,8 @@ namespace Converter.Tests
         // The text of each of the step's controls, by name, as the wizard closed.
         public Dictionary<string, string> Labels;
         public Step4_ConversionProcess Step;
+        // The message boxes the step showed; each is closed as soon as it is seen.
+        public List<Form> Errors = new List<Form>();
 
         public static StepRun Start(DataTable table, DataTable mapping, string type, string mode, string dest, string extra = "")
         {
@@ -57,6 +59,21 @@ namespace Converter.Tests
             while (!run.Closed && DateTime.Now < end && !(run.Values["SavedItems"] != null && !server))
             {
                 Application.DoEvents();
+                Form[] forms;
+                try
+                {
+                    forms = Application.OpenForms.Cast<Form>().ToArray();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The worker opened or closed a box meanwhile: look again on the next turn.
+                    forms = new Form[0];
+                }
+                foreach (Form box in forms.Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible && !run.Errors.Contains(f)))
+                {
+                    run.Errors.Add(box);
+                    box.BeginInvoke((MethodInvoker)box.Close);
+                }
                 Thread.Sleep(5);
             }
             bool closed = run.Closed;

@@ -569,13 +569,13 @@ namespace BradeLix
                                 // item.
                                 xxx = rrow["ExcelColumn"].ToString();
                                 DateTime xdt;
-                                string excelcolumnname = rrow["OutlookColumn"].ToString();
+                                string outlookColumnName = rrow["OutlookColumn"].ToString();
                                 // This placeholder text stands for a column the user never mapped.
                                 // Blanking it makes the row match no field below, so the cell is
                                 // read but not used.
-                                if (excelcolumnname == "Click here to map contact field")
+                                if (outlookColumnName == "Click here to map contact field")
                                 {
-                                    excelcolumnname = "";
+                                    outlookColumnName = "";
                                 }
 
                                 // emptycount is counted for calendar rows too, but no calendar row
@@ -585,7 +585,7 @@ namespace BradeLix
                                     emptycount = emptycount + 1;
                                 }
 
-                                if (excelcolumnname == "StartDate")
+                                if (outlookColumnName == "StartDate")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -606,7 +606,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "EndDate")
+                                if (outlookColumnName == "EndDate")
                                 {
                                     yyy = ad[xxx].ToString();
                                     try
@@ -623,7 +623,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Subject")
+                                if (outlookColumnName == "Subject")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -632,7 +632,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Location")
+                                if (outlookColumnName == "Location")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -641,7 +641,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Body")
+                                if (outlookColumnName == "Body")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -650,7 +650,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusyStatus")
+                                if (outlookColumnName == "BusyStatus")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -918,10 +918,10 @@ namespace BradeLix
                                 string yyy = "";
                                 xxx = rrow["ExcelColumn"].ToString();
                                 DateTime xdt;
-                                string excelcolumnname = rrow["OutlookColumn"].ToString();
-                                if (excelcolumnname == "Click here to map contact field")
+                                string outlookColumnName = rrow["OutlookColumn"].ToString();
+                                if (outlookColumnName == "Click here to map contact field")
                                 {
-                                    excelcolumnname = "";
+                                    outlookColumnName = "";
                                 }
 
                                 if (ad[xxx].ToString() == "")
@@ -937,7 +937,7 @@ namespace BradeLix
                                 {
                                     requiredEmptyField = true;
                                 }
-                                if (excelcolumnname == "Anniversary")
+                                if (outlookColumnName == "Anniversary")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -954,7 +954,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Birthday")
+                                if (outlookColumnName == "Birthday")
                                 {
                                     yyy = ad[xxx].ToString();
                                     try
@@ -971,7 +971,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Category" || excelcolumnname == "Categories")
+                                if (outlookColumnName == "Category" || outlookColumnName == "Categories")
                                 {
                                     try
                                     {
@@ -999,7 +999,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "AssistantName" || excelcolumnname == "AssistantsName")
+                                if (outlookColumnName == "AssistantName" || outlookColumnName == "AssistantsName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1008,7 +1008,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "AssistantTelephoneNumber" || excelcolumnname == "AssistantsPhone")
+                                if (outlookColumnName == "AssistantTelephoneNumber" || outlookColumnName == "AssistantsPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1017,7 +1017,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Business2TelephoneNumber" || excelcolumnname == "BusinessPhone2")
+                                if (outlookColumnName == "Business2TelephoneNumber" || outlookColumnName == "BusinessPhone2")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1026,7 +1026,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessAddress")
+                                if (outlookColumnName == "BusinessAddress")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1035,7 +1035,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessStreet")
+                                if (outlookColumnName == "BusinessStreet")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1044,7 +1044,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessCity")
+                                if (outlookColumnName == "BusinessCity")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1053,7 +1053,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessCountry")
+                                if (outlookColumnName == "BusinessCountry")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1062,7 +1062,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessPostalCode")
+                                if (outlookColumnName == "BusinessPostalCode")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1071,7 +1071,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessPostOfficeBox")
+                                if (outlookColumnName == "BusinessPostOfficeBox")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1080,7 +1080,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessState")
+                                if (outlookColumnName == "BusinessState")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1089,7 +1089,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessFaxNumber" || excelcolumnname == "BusinessFax")
+                                if (outlookColumnName == "BusinessFaxNumber" || outlookColumnName == "BusinessFax")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1098,7 +1098,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomeFax")
+                                if (outlookColumnName == "HomeFax")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1107,7 +1107,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomePhone" || excelcolumnname == "HomeTelephoneNumber")
+                                if (outlookColumnName == "HomePhone" || outlookColumnName == "HomeTelephoneNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     try
@@ -1123,7 +1123,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomePhone2" || excelcolumnname == "Home2TelephoneNumber")
+                                if (outlookColumnName == "HomePhone2" || outlookColumnName == "Home2TelephoneNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1132,7 +1132,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessHomePage")
+                                if (outlookColumnName == "BusinessHomePage")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1141,7 +1141,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BusinessTelephoneNumber" || excelcolumnname == "BusinessPhone")
+                                if (outlookColumnName == "BusinessTelephoneNumber" || outlookColumnName == "BusinessPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1150,7 +1150,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "CallbackTelephoneNumber" || excelcolumnname == "Callback")
+                                if (outlookColumnName == "CallbackTelephoneNumber" || outlookColumnName == "Callback")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1159,7 +1159,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "CarTelephoneNumber" || excelcolumnname == "CarPhone")
+                                if (outlookColumnName == "CarTelephoneNumber" || outlookColumnName == "CarPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1168,7 +1168,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "CompanyMainPhone")
+                                if (outlookColumnName == "CompanyMainPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1177,7 +1177,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "CompanyName" || excelcolumnname == "Company")
+                                if (outlookColumnName == "CompanyName" || outlookColumnName == "Company")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1186,7 +1186,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Department")
+                                if (outlookColumnName == "Department")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1195,7 +1195,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Email1Address" || excelcolumnname == "EmailAddress")
+                                if (outlookColumnName == "Email1Address" || outlookColumnName == "EmailAddress")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1204,7 +1204,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Email1DisplayName" || excelcolumnname == "EmailDisplayName")
+                                if (outlookColumnName == "Email1DisplayName" || outlookColumnName == "EmailDisplayName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1213,7 +1213,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Email2Address")
+                                if (outlookColumnName == "Email2Address")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1222,7 +1222,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Email2DisplayName")
+                                if (outlookColumnName == "Email2DisplayName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1231,7 +1231,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Email3Address")
+                                if (outlookColumnName == "Email3Address")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1240,7 +1240,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Email3DisplayName")
+                                if (outlookColumnName == "Email3DisplayName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1249,13 +1249,13 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "School")
+                                if (outlookColumnName == "School")
                                 {
                                     // The value is read but not stored on the contact.
                                     yyy = ad[xxx].ToString();
                                 }
                                 else
-                                if (excelcolumnname == "IMAddress")
+                                if (outlookColumnName == "IMAddress")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1264,7 +1264,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "FirstName")
+                                if (outlookColumnName == "FirstName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1274,7 +1274,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "FullName" || excelcolumnname == "Given")
+                                if (outlookColumnName == "FullName" || outlookColumnName == "Given")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1283,7 +1283,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Gender")
+                                if (outlookColumnName == "Gender")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1306,7 +1306,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Hobby")
+                                if (outlookColumnName == "Hobby")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1315,7 +1315,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomeAddress")
+                                if (outlookColumnName == "HomeAddress")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1324,7 +1324,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomeStreet")
+                                if (outlookColumnName == "HomeStreet")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1333,7 +1333,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomeCity")
+                                if (outlookColumnName == "HomeCity")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1342,7 +1342,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomeState")
+                                if (outlookColumnName == "HomeState")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1351,7 +1351,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomeCountry")
+                                if (outlookColumnName == "HomeCountry")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1360,7 +1360,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "HomePostalCode")
+                                if (outlookColumnName == "HomePostalCode")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1369,7 +1369,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "LastName" || excelcolumnname == "Surname")
+                                if (outlookColumnName == "LastName" || outlookColumnName == "Surname")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1379,7 +1379,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "ManagerName" || excelcolumnname == "ManagersName")
+                                if (outlookColumnName == "ManagerName" || outlookColumnName == "ManagersName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1388,7 +1388,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "MiddleName")
+                                if (outlookColumnName == "MiddleName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1398,7 +1398,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "MobileTelephoneNumber")
+                                if (outlookColumnName == "MobileTelephoneNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1407,7 +1407,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "NickName")
+                                if (outlookColumnName == "NickName")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1416,7 +1416,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OfficeLocation")
+                                if (outlookColumnName == "OfficeLocation")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1425,7 +1425,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OrganizationalIDNumber")
+                                if (outlookColumnName == "OrganizationalIDNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1434,7 +1434,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherAddress")
+                                if (outlookColumnName == "OtherAddress")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1443,7 +1443,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherCity")
+                                if (outlookColumnName == "OtherCity")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1452,7 +1452,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherCountry")
+                                if (outlookColumnName == "OtherCountry")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1461,7 +1461,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherPostalCode")
+                                if (outlookColumnName == "OtherPostalCode")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1470,7 +1470,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherPostOfficeBox")
+                                if (outlookColumnName == "OtherPostOfficeBox")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1479,7 +1479,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherState")
+                                if (outlookColumnName == "OtherState")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1488,7 +1488,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherStreet")
+                                if (outlookColumnName == "OtherStreet")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1497,7 +1497,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherFaxNumber")
+                                if (outlookColumnName == "OtherFaxNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1506,7 +1506,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherTelephoneNumber")
+                                if (outlookColumnName == "OtherTelephoneNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1515,7 +1515,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "PagerNumber" || excelcolumnname == "Pager")
+                                if (outlookColumnName == "PagerNumber" || outlookColumnName == "Pager")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1524,7 +1524,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "PersonalHomePage")
+                                if (outlookColumnName == "PersonalHomePage")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1533,7 +1533,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "PrimaryTelephoneNumber")
+                                if (outlookColumnName == "PrimaryTelephoneNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1542,7 +1542,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Profession")
+                                if (outlookColumnName == "Profession")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1551,7 +1551,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "RadioTelephoneNumber")
+                                if (outlookColumnName == "RadioTelephoneNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1560,7 +1560,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "ISDN")
+                                if (outlookColumnName == "ISDN")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1569,7 +1569,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "MobilePhone")
+                                if (outlookColumnName == "MobilePhone")
                                 {
                                     // This alias and MobileTelephoneNumber write the same
                                     // property. When both are mapped, the later mapping row wins.
@@ -1580,7 +1580,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherFax")
+                                if (outlookColumnName == "OtherFax")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1589,7 +1589,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "OtherPhone")
+                                if (outlookColumnName == "OtherPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1598,7 +1598,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "PrimaryPhone")
+                                if (outlookColumnName == "PrimaryPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1607,7 +1607,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "RadioPhone")
+                                if (outlookColumnName == "RadioPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1616,7 +1616,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Account")
+                                if (outlookColumnName == "Account")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1625,7 +1625,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Spouse")
+                                if (outlookColumnName == "Spouse")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1634,7 +1634,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Suffix")
+                                if (outlookColumnName == "Suffix")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1643,7 +1643,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "TelexNumber" || excelcolumnname == "Telex")
+                                if (outlookColumnName == "TelexNumber" || outlookColumnName == "Telex")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1652,7 +1652,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Title")
+                                if (outlookColumnName == "Title")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1662,7 +1662,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "TTYTDDTelephoneNumber" || excelcolumnname == "TTYTDDPhone")
+                                if (outlookColumnName == "TTYTDDTelephoneNumber" || outlookColumnName == "TTYTDDPhone")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1671,7 +1671,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "GovernmentIDNumber")
+                                if (outlookColumnName == "GovernmentIDNumber")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1680,7 +1680,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "InternetFreeBusy")
+                                if (outlookColumnName == "InternetFreeBusy")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1689,12 +1689,12 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Keywords")
+                                if (outlookColumnName == "Keywords")
                                 {
                                     yyy = ad[xxx].ToString();
                                 }
                                 else
-                                if (excelcolumnname == "Mileage")
+                                if (outlookColumnName == "Mileage")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1703,7 +1703,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "POBox")
+                                if (outlookColumnName == "POBox")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1712,7 +1712,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "WebPage")
+                                if (outlookColumnName == "WebPage")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1721,7 +1721,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "ReferredBy")
+                                if (outlookColumnName == "ReferredBy")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1730,12 +1730,12 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Sensitivity")
+                                if (outlookColumnName == "Sensitivity")
                                 {
                                     yyy = ad[xxx].ToString();
                                 }
                                 else
-                                if (excelcolumnname == "Notes")
+                                if (outlookColumnName == "Notes")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1744,12 +1744,12 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "BillingInformation")
+                                if (outlookColumnName == "BillingInformation")
                                 {
                                     yyy = ad[xxx].ToString();
                                 }
                                 else
-                                if (excelcolumnname == "Children")
+                                if (outlookColumnName == "Children")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1760,7 +1760,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Location")
+                                if (outlookColumnName == "Location")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
@@ -1769,7 +1769,7 @@ namespace BradeLix
                                     }
                                 }
                                 else
-                                if (excelcolumnname == "Body")
+                                if (outlookColumnName == "Body")
                                 {
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")

@@ -890,17 +890,17 @@ namespace BradeLix
                 {
                     if (record_count > 99) progressBar1.Invoke((MethodInvoker)(() => progressBar1.Maximum = record_count));
                 }
-                bool requiredEmptyField = false;
+                bool allFieldsEmpty = false;
                 int emptycount = 0;
                 scount = 0;
                 foreach (DataRow ad in table.Rows)
                 {
                     emptycount = 0;
-                    requiredEmptyField = false;
-                    string wname = "";
-                    string wsubject = "";
-                    string wfilestatus = "";
-                    string wcondition = "";
+                    allFieldsEmpty = false;
+                    string firstName = "";
+                    string lastName = "";
+                    string middleName = "";
+                    string title = "";
                     // scount rises only when a contact is actually written. Rows skipped as
                     // entirely empty do not use up the ten-item "Demo" allowance.
                     if (SoftwareAs == "Demo" && scount > 9)
@@ -935,7 +935,7 @@ namespace BradeLix
                                 // one.
                                 if (emptycount == tableMapping.Rows.Count)
                                 {
-                                    requiredEmptyField = true;
+                                    allFieldsEmpty = true;
                                 }
                                 if (outlookColumnName == "Anniversary")
                                 {
@@ -1269,7 +1269,7 @@ namespace BradeLix
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
                                     {
-                                        wname = yyy;
+                                        firstName = yyy;
                                         contact.NameInfo.GivenName = yyy;
                                     }
                                 }
@@ -1374,7 +1374,7 @@ namespace BradeLix
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
                                     {
-                                        wsubject = yyy;
+                                        lastName = yyy;
                                         contact.NameInfo.Surname = yyy;
                                     }
                                 }
@@ -1393,7 +1393,7 @@ namespace BradeLix
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
                                     {
-                                        wfilestatus = yyy;
+                                        middleName = yyy;
                                         contact.NameInfo.MiddleName = yyy;
                                     }
                                 }
@@ -1657,7 +1657,7 @@ namespace BradeLix
                                     yyy = ad[xxx].ToString();
                                     if (yyy != "")
                                     {
-                                        wcondition = yyy;
+                                        title = yyy;
                                         contact.ProfessionalInfo.Title = yyy;
                                     }
                                 }
@@ -1783,12 +1783,12 @@ namespace BradeLix
                             // single spaces.
                             if (string.IsNullOrEmpty(contact.NameInfo.DisplayName))
                             {
-                                contact.NameInfo.DisplayName = string.Join(" ", new[] { wcondition, wname, wfilestatus, wsubject }.Where(w => w != ""));
+                                contact.NameInfo.DisplayName = string.Join(" ", new[] { title, firstName, middleName, lastName }.Where(w => w != ""));
                             }
                             
                             // A row whose mapped cells are all empty is skipped. counter and
                             // scount stay unchanged, so the file numbering has no gaps.
-                            if (!requiredEmptyField)
+                            if (!allFieldsEmpty)
                             {
                                 // Any mode other than PST, the two server modes or MSG falls
                                 // through to VCF files.

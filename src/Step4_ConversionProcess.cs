@@ -1968,152 +1968,152 @@ namespace BradeLix
                 }
                 try
                 {
-                    string v1 = c.ProfessionalInfo.CompanyName;
-                    if (!string.IsNullOrEmpty(v1))
+                    string companyName = c.ProfessionalInfo.CompanyName;
+                    if (!string.IsNullOrEmpty(companyName))
                     {
-                        contact.CompanyName = v1;
+                        contact.CompanyName = companyName;
                     }
-                    string v2 = c.ProfessionalInfo.DepartmentName;
-                    if (!string.IsNullOrEmpty(v2))
+                    string departmentName = c.ProfessionalInfo.DepartmentName;
+                    if (!string.IsNullOrEmpty(departmentName))
                     {
-                        contact.Department = v2;
+                        contact.Department = departmentName;
                     }
-                    string v3 = c.ProfessionalInfo.ManagerName;
-                    if (!string.IsNullOrEmpty(v3))
+                    string managerName = c.ProfessionalInfo.ManagerName;
+                    if (!string.IsNullOrEmpty(managerName))
                     {
-                        contact.Manager = v3;
+                        contact.Manager = managerName;
                     }
-                    string v4 = c.ProfessionalInfo.OfficeLocation;
-                    if (!string.IsNullOrEmpty(v4))
+                    string officeLocation = c.ProfessionalInfo.OfficeLocation;
+                    if (!string.IsNullOrEmpty(officeLocation))
                     {
-                        contact.OfficeLocation = v4;
+                        contact.OfficeLocation = officeLocation;
                     }
-                    string v5 = c.ProfessionalInfo.Profession;
-                    if (!string.IsNullOrEmpty(v5))
+                    string profession = c.ProfessionalInfo.Profession;
+                    if (!string.IsNullOrEmpty(profession))
                     {
-                        contact.Profession = v5;
+                        contact.Profession = profession;
                     }
-                    string v6 = c.ProfessionalInfo.Title;
-                    if (!string.IsNullOrEmpty(v6))
+                    string jobTitle = c.ProfessionalInfo.Title;
+                    if (!string.IsNullOrEmpty(jobTitle))
                     {
-                        contact.JobTitle = v6;
+                        contact.JobTitle = jobTitle;
                     }
-                    string v7 = c.ProfessionalInfo.Assistant;
-                    if (!string.IsNullOrEmpty(v7))
+                    string assistantName = c.ProfessionalInfo.Assistant;
+                    if (!string.IsNullOrEmpty(assistantName))
                     {
-                        contact.AssistantName = v7;
+                        contact.AssistantName = assistantName;
                     }
-                    string v9 = c.PersonalInfo.BusinessHomePage;
-                    if (!string.IsNullOrEmpty(v9))
+                    string businessHomePage = c.PersonalInfo.BusinessHomePage;
+                    if (!string.IsNullOrEmpty(businessHomePage))
                     {
-                        contact.BusinessHomePage = v9;
+                        contact.BusinessHomePage = businessHomePage;
                     }
-                    string v10 = c.PersonalInfo.SpouseName;
-                    if (!string.IsNullOrEmpty(v10))
+                    string spouseName = c.PersonalInfo.SpouseName;
+                    if (!string.IsNullOrEmpty(spouseName))
                     {
-                        contact.SpouseName = v10;
+                        contact.SpouseName = spouseName;
                     }
 
                     // Each of the three address entries is assigned even when empty, so the
                     // contact always carries Home, Business and Other address slots.
-                    string v11 = c.PhysicalAddresses.HomeAddress.Address;
-                    if (!string.IsNullOrEmpty(v11))
+                    string homeAddress = c.PhysicalAddresses.HomeAddress.Address;
+                    if (!string.IsNullOrEmpty(homeAddress))
                     {
                         // The free-form address fills Street first. A separate Street value read
                         // later overwrites it.
-                        home.Street = v11;
+                        home.Street = homeAddress;
                     }
-                    string v12 = c.PhysicalAddresses.HomeAddress.City;
-                    if (!string.IsNullOrEmpty(v12))
+                    string homeCity = c.PhysicalAddresses.HomeAddress.City;
+                    if (!string.IsNullOrEmpty(homeCity))
                     {
-                        home.City = v12;
+                        home.City = homeCity;
                     }
-                    string v13 = c.PhysicalAddresses.HomeAddress.Country;
-                    if (!string.IsNullOrEmpty(v13))
+                    string homeCountry = c.PhysicalAddresses.HomeAddress.Country;
+                    if (!string.IsNullOrEmpty(homeCountry))
                     {
-                        home.CountryOrRegion = v13;
+                        home.CountryOrRegion = homeCountry;
                     }
-                    string v14 = c.PhysicalAddresses.HomeAddress.CountryCode;
-                    if (!string.IsNullOrEmpty(v14))
+                    string homeCountryCode = c.PhysicalAddresses.HomeAddress.CountryCode;
+                    if (!string.IsNullOrEmpty(homeCountryCode))
                     {
                         // When both a country and a code are present, the code is appended with no
                         // separator, for example "France" + "FR" gives "FranceFR".
-                        home.CountryOrRegion += v14;
+                        home.CountryOrRegion += homeCountryCode;
                     }
-                    string v15 = c.PhysicalAddresses.HomeAddress.PostalCode;
-                    if (!string.IsNullOrEmpty(v15))
+                    string homePostalCode = c.PhysicalAddresses.HomeAddress.PostalCode;
+                    if (!string.IsNullOrEmpty(homePostalCode))
                     {
-                        home.PostalCode = v15;
+                        home.PostalCode = homePostalCode;
                     }
-                    string v17 = c.PhysicalAddresses.HomeAddress.StateOrProvince;
-                    if (!string.IsNullOrEmpty(v17))
+                    string homeState = c.PhysicalAddresses.HomeAddress.StateOrProvince;
+                    if (!string.IsNullOrEmpty(homeState))
                     {
-                        home.State = v17;
+                        home.State = homeState;
                     }
-                    string v18 = c.PhysicalAddresses.HomeAddress.Street;
-                    if (!string.IsNullOrEmpty(v18))
+                    string homeStreet = c.PhysicalAddresses.HomeAddress.Street;
+                    if (!string.IsNullOrEmpty(homeStreet))
                     {
-                        home.Street = v18;
+                        home.Street = homeStreet;
                     }
-                    string v19 = c.PhysicalAddresses.WorkAddress.Address;
-                    if (!string.IsNullOrEmpty(v19))
+                    string workAddress = c.PhysicalAddresses.WorkAddress.Address;
+                    if (!string.IsNullOrEmpty(workAddress))
                     {
-                        work.Street = v19;
+                        work.Street = workAddress;
                     }
-                    string v20 = c.PhysicalAddresses.WorkAddress.City;
-                    if (!string.IsNullOrEmpty(v20))
+                    string workCity = c.PhysicalAddresses.WorkAddress.City;
+                    if (!string.IsNullOrEmpty(workCity))
                     {
-                        work.City = v20;
+                        work.City = workCity;
                     }
-                    string v21 = c.PhysicalAddresses.WorkAddress.Country;
-                    if (!string.IsNullOrEmpty(v21))
+                    string workCountry = c.PhysicalAddresses.WorkAddress.Country;
+                    if (!string.IsNullOrEmpty(workCountry))
                     {
-                        work.CountryOrRegion = v21;
+                        work.CountryOrRegion = workCountry;
                     }
-                    string v23 = c.PhysicalAddresses.WorkAddress.PostalCode;
-                    if (!string.IsNullOrEmpty(v23))
+                    string workPostalCode = c.PhysicalAddresses.WorkAddress.PostalCode;
+                    if (!string.IsNullOrEmpty(workPostalCode))
                     {
-                        work.PostalCode = v23;
+                        work.PostalCode = workPostalCode;
                     }
-                    string v25 = c.PhysicalAddresses.WorkAddress.StateOrProvince;
-                    if (!string.IsNullOrEmpty(v25))
+                    string workState = c.PhysicalAddresses.WorkAddress.StateOrProvince;
+                    if (!string.IsNullOrEmpty(workState))
                     {
-                        work.State = v25;
+                        work.State = workState;
                     }
-                    string v26 = c.PhysicalAddresses.WorkAddress.Street;
-                    if (!string.IsNullOrEmpty(v26))
+                    string workStreet = c.PhysicalAddresses.WorkAddress.Street;
+                    if (!string.IsNullOrEmpty(workStreet))
                     {
-                        work.Street = v26;
+                        work.Street = workStreet;
                     }
-                    string v27 = c.PhysicalAddresses.OtherAddress.Address;
-                    if (!string.IsNullOrEmpty(v27))
+                    string otherAddress = c.PhysicalAddresses.OtherAddress.Address;
+                    if (!string.IsNullOrEmpty(otherAddress))
                     {
-                        other.Street = v27;
+                        other.Street = otherAddress;
                     }
-                    string v28 = c.PhysicalAddresses.OtherAddress.City;
-                    if (!string.IsNullOrEmpty(v28))
+                    string otherCity = c.PhysicalAddresses.OtherAddress.City;
+                    if (!string.IsNullOrEmpty(otherCity))
                     {
-                        other.City = v28;
+                        other.City = otherCity;
                     }
-                    string v29 = c.PhysicalAddresses.OtherAddress.Country;
-                    if (!string.IsNullOrEmpty(v29))
+                    string otherCountry = c.PhysicalAddresses.OtherAddress.Country;
+                    if (!string.IsNullOrEmpty(otherCountry))
                     {
-                        other.CountryOrRegion = v29;
+                        other.CountryOrRegion = otherCountry;
                     }
-                    string v31 = c.PhysicalAddresses.OtherAddress.PostalCode;
-                    if (!string.IsNullOrEmpty(v31))
+                    string otherPostalCode = c.PhysicalAddresses.OtherAddress.PostalCode;
+                    if (!string.IsNullOrEmpty(otherPostalCode))
                     {
-                        other.PostalCode = v31;
+                        other.PostalCode = otherPostalCode;
                     }
-                    string v33 = c.PhysicalAddresses.OtherAddress.StateOrProvince;
-                    if (!string.IsNullOrEmpty(v33))
+                    string otherState = c.PhysicalAddresses.OtherAddress.StateOrProvince;
+                    if (!string.IsNullOrEmpty(otherState))
                     {
-                        other.State = v33;
+                        other.State = otherState;
                     }
-                    string v34 = c.PhysicalAddresses.OtherAddress.Street;
-                    if (!string.IsNullOrEmpty(v34))
+                    string otherStreet = c.PhysicalAddresses.OtherAddress.Street;
+                    if (!string.IsNullOrEmpty(otherStreet))
                     {
-                        other.Street = v34;
+                        other.Street = otherStreet;
                     }
 
                     contact.PhysicalAddresses[PhysicalAddressKey.Home] = home;
@@ -2278,20 +2278,20 @@ namespace BradeLix
                     {
                         contact.PhoneNumbers[PhoneNumberKey.TtyTddPhone] = ttyTddPhoneNumber;
                     }
-                    string f1 = c.NameInfo.Initials;
-                    if (!string.IsNullOrEmpty(f1))
+                    string initials = c.NameInfo.Initials;
+                    if (!string.IsNullOrEmpty(initials))
                     {
-                        contact.Initials = f1;
+                        contact.Initials = initials;
                     }
-                    string f2 = c.NameInfo.Nickname;
-                    if (!string.IsNullOrEmpty(f2))
+                    string nickName = c.NameInfo.Nickname;
+                    if (!string.IsNullOrEmpty(nickName))
                     {
-                        contact.NickName = f2;
+                        contact.NickName = nickName;
                     }
-                    string f6 = c.Body;
-                    if (!string.IsNullOrEmpty(f6))
+                    string body = c.Body;
+                    if (!string.IsNullOrEmpty(body))
                     {
-                        contact.Body = f6;
+                        contact.Body = body;
                     }
                 }
                 catch

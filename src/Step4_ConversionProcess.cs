@@ -771,7 +771,7 @@ namespace BradeLix
                         progressBar1.Value = 0;
                         // The saved-item count is handed to the wizard so a later step can read
                         // "SavedItems".
-                        StoreValue("SavedItems", (object)scount);
+                        StoreValue("SavedItems", scount);
                         szStatus.Text = "Excel to PST File Conversion has been completed.";
                         // This branch checks the label text rather than export_mode. Both hold the
                         // same upper-cased mode set in the Load handler.
@@ -795,7 +795,7 @@ namespace BradeLix
                 else
                 {
                     progressBar1.Value = 0;
-                    StoreValue("SavedItems", (object)scount);
+                    StoreValue("SavedItems", scount);
                     szStatus.Text = "Excel to PST File Conversion has been completed.";
                     if (szExportMode.Text == "PST")
                     {
@@ -1871,7 +1871,7 @@ namespace BradeLix
                     progressBar1.Invoke((MethodInvoker)(() =>
                     {
                         progressBar1.Value = 0;
-                        StoreValue("SavedItems", (object)scount);
+                        StoreValue("SavedItems", scount);
                         szStatus.Text = "Excel to PST File Conversion has been completed.";
                         if (export_mode == "PST")
                         {
@@ -1891,7 +1891,7 @@ namespace BradeLix
                 else
                 {
                     progressBar1.Value = 0;
-                    StoreValue("SavedItems", (object)scount);
+                    StoreValue("SavedItems", scount);
                     szStatus.Text = "Excel to PST File Conversion has been completed.";
                     if (szExportMode.Text == "PST")
                     {
@@ -1935,7 +1935,7 @@ namespace BradeLix
             try
             {
                 Contact contact = new Contact(exservices);
-                Aspose.Email.Mapi.MapiContact c = new Aspose.Email.Mapi.MapiContact();
+                MapiContact c = message;
                 PhysicalAddressEntry home = new PhysicalAddressEntry();
                 PhysicalAddressEntry work = new PhysicalAddressEntry();
                 PhysicalAddressEntry other = new PhysicalAddressEntry();
@@ -1943,7 +1943,6 @@ namespace BradeLix
                 EmailAddress email = new EmailAddress();
                 EmailAddress email2 = new EmailAddress();
                 EmailAddress email3 = new EmailAddress();
-                c = message;
                 string fullname = c.NameInfo.DisplayName;
                 if (!string.IsNullOrEmpty(fullname))
                 {
